@@ -27,6 +27,7 @@ namespace UnityEngine
             Screen.fullScreen = false;
             AudioListener.pause = false;
             Input.axes.Clear();
+            PlayerPrefs.Reload();
             Random.source = new System.Random(1);
             quit = false;
             pendingScene = null;
@@ -41,9 +42,13 @@ namespace UnityEngine
                 methods[(type, message)] = method = type.GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
             if (method == null)
                 return;
+            ParameterInfo[] parameters = method.GetParameters();
+            // An animation event hands a method its int, or an empty string, where it takes no event.
+            if (argument is AnimationEvent animationEvent && parameters.Length == 1 && parameters[0].ParameterType != typeof(AnimationEvent))
+                argument = parameters[0].ParameterType == typeof(int) ? animationEvent.intParameter : (object)"";
             try
             {
-                method.Invoke(target, method.GetParameters().Length == 0 ? null : new[] { argument });
+                method.Invoke(target, parameters.Length == 0 ? null : new[] { argument });
             }
             catch (TargetInvocationException e)
             {

@@ -122,9 +122,8 @@ namespace Game.Tests
             play.Restart();
             play.ToMenu().Run("click bPlay", "click bPl1");
             Assert.True(Pressable("carSlash"));
-            Assert.Contains("World", play.Run("click carSlash"));
+            Assert.Contains("scene World", play.Run("click carSlash", "show"));
             Assert.Equal("Slash", PlayerPrefs.GetString("currentCar"));
-            Assert.NotNull(GameObject.Find("SplashLoading(Clone)"));
         }
 
         [Fact]
@@ -134,7 +133,7 @@ namespace Game.Tests
             play.Run("click bPlay", "click bPl1", "click bBack");
             Assert.NotNull(GameObject.Find("WinSelTrack(Clone)"));
             play.Run("click bPl1");
-            Assert.Contains("World", play.Run("click bNext"));
+            Assert.Contains("scene World", play.Run("click bNext", "show"));
             Assert.Equal("Raider", PlayerPrefs.GetString("currentCar"));
         }
     }

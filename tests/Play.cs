@@ -1,7 +1,10 @@
 using System;
+using System.Globalization;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
+using UnityStandardAssets.Utility;
 using Xunit;
 
 // The engine's state is shared, so the tests run one at a time.
@@ -42,6 +45,41 @@ namespace Game.Tests
         {
             Run("wait 6.5");
             return this;
+        }
+
+        // From the menu into a race on that track, with the current car.
+        public Play Race(int track)
+        {
+            ToMenu().Run("click bPlay", "click bPl" + track, "click bNext");
+            return this;
+        }
+
+        // Into the race on that track, past its start lights.
+        public static Play Started(int track, params (string key, int value)[] prefs)
+        {
+            var play = new Play(prefs).Race(track);
+            play.Run("wait 3.1");
+            return play;
+        }
+
+        public static GameObject Car(string tag) => Engine.objects.Find(o => o.tag == tag);
+
+        public static GameObject[] AiCars => Engine.objects.FindAll(o => o.tag == "AI").ToArray();
+
+        public static CarInterAction PlayerCar => Car("Player").GetComponent<CarInterAction>();
+
+        // Drives the player's car along its route as a player at the keys would: steers toward the
+        // route ahead, and brakes into sharp turns.
+        public void Drive(float seconds)
+        {
+            for (float t = 0; t < seconds; t += 0.1f)
+            {
+                Transform car = Car("Player").transform, ahead = car.GetComponent<WaypointProgressTracker>().target;
+                Vector3 local = Quaternion.Inverse(car.rotation) * (ahead.position - car.position);
+                float angle = Mathf.Atan2(local.x, local.z) * Mathf.Rad2Deg;
+                bool brake = Mathf.Abs(angle) > 20 && PlayerCar.carController.CurrentSpeed > 50;
+                Run("axis Horizontal " + Mathf.Clamp(angle / 30, -1, 1).ToString(CultureInfo.InvariantCulture), "axis Vertical " + (brake ? -1 : 1), "wait 0.1");
+            }
         }
 
         public static string Text(string name) => GameObject.Find(name)?.GetComponent<Text>().text;

@@ -5,6 +5,7 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 using UnityStandardAssets.ImageEffects;
+using UnityStandardAssets.Utility;
 
 namespace Player
 {
@@ -16,6 +17,7 @@ namespace Player
             {
                 case "Splash": return Splash;
                 case "MainMenu": return MainMenu;
+                case "World": return World;
                 default: return null;
             }
         }
@@ -56,6 +58,42 @@ namespace Player
                 ("bMoreGames", control.MoreGames), ("bY8", control.goY8), ("bQuit", control.QuitGame) };
             foreach (var (name, action) in buttons)
                 Child(name, menu).AddComponent<Button>().onClick.AddListener(action);
+        }
+
+        // The five tracks: each a route that starts at its start grid (LocationSet) and runs 160 m
+        // ahead, 60 m to the right and back, over a ground under the grid and the route; then the
+        // race's SceneControl.
+        static void World()
+        {
+            MainCamera().AddComponent<CamControl>();
+            for (int track = 1; track <= 5; track++)
+            {
+                var path = new GameObject("PathP" + track);
+                path.AddComponent<WaypointCircuit>();
+                CarSet[] grid = new LocationSet(track).carSet;
+                Quaternion heading = Quaternion.Euler(grid[0].CarRotation);
+                Vector3 start = grid[0].CarPosition, ahead = heading * new Vector3(0, 0, 160), right = heading * new Vector3(60, 0, 0);
+                Vector3 min = start, max = start;
+                foreach (Vector3 point in new[] { start, start + ahead, start + ahead + right, start + right })
+                {
+                    Child("Waypoint", path).transform.position = point;
+                    Fit(point, ref min, ref max);
+                }
+                foreach (CarSet car in grid)
+                    Fit(car.CarPosition, ref min, ref max);
+                // The ground's top is where a car on the grid rests.
+                var ground = new GameObject("GroundP" + track) { tag = "Terrain" };
+                ground.transform.position = new Vector3((min.x + max.x) / 2, start.y - 1.25f, (min.z + max.z) / 2);
+                ground.AddComponent<BoxCollider>().size = new Vector3(max.x - min.x + 100, 1, max.z - min.z + 100);
+            }
+            var control = new GameObject("SceneControl").AddComponent<SceneControl>();
+            control.startSignal = (GameObject)Resources.Load("Fx/StartSignal");
+        }
+
+        static void Fit(Vector3 point, ref Vector3 min, ref Vector3 max)
+        {
+            min = new Vector3(Math.Min(min.x, point.x), 0, Math.Min(min.z, point.z));
+            max = new Vector3(Math.Max(max.x, point.x), 0, Math.Max(max.z, point.z));
         }
     }
 }

@@ -100,7 +100,7 @@ namespace UnityEngine
 
     public static class Physics
     {
-        const float Gravity = 9.81f, Touch = 0.01f;
+        const float Gravity = 9.81f, Touch = 0.01f, StepHeight = 0.5f;
         internal static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 
         internal static void Step(float dt)
@@ -160,13 +160,16 @@ namespace UnityEngine
                 bodyA.velocity = bodyB.velocity = (bodyA.velocity * bodyA.mass + bodyB.velocity * bodyB.mass) / (bodyA.mass + bodyB.mass);
         }
 
-        // Pushes the bodies apart along the axis of least overlap and stops their motion into each other.
+        // Pushes the bodies apart along the axis of least overlap and stops their motion into each other;
+        // a body climbs a low step of something static.
         static void Separate(Collider a, Collider b, Rigidbody bodyA, Rigidbody bodyB, Vector3 overlap)
         {
             int axis = 0;
             for (int i = 1; i < 3; i++)
                 if (overlap[i] < overlap[axis])
                     axis = i;
+            if (!(bodyA && bodyB) && overlap.y <= StepHeight && (bodyA ? a : b).transform.position.y > (bodyA ? b : a).transform.position.y)
+                axis = 1;
             if (overlap[axis] <= 0)
                 return;
             Vector3 normal = default;

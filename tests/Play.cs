@@ -82,6 +82,18 @@ namespace Game.Tests
             }
         }
 
+        public static float RouteLength => GameObject.Find("PathP1").GetComponent<UnityStandardAssets.Utility.WaypointCircuit>().Length;
+
+        // Puts the player past the last lap of any track with the given number of AI cars ahead of it.
+        public void Finish(int carsAhead, int raceCash)
+        {
+            PlayerCar.cash = raceCash;
+            PlayerCar.carTracker.progressDistance = RouteLength * 9;
+            for (int i = 0; i < carsAhead; i++)
+                AiCars[i].GetComponent<CarInterAction>().carTracker.progressDistance = RouteLength * 9 + 1;
+            Run("wait 0.02");
+        }
+
         public static string Text(string name) => GameObject.Find(name)?.GetComponent<Text>().text;
 
         // A button by name, or by the path "A/B" from a uniquely named object.

@@ -6,18 +6,6 @@ namespace Game.Tests
 {
     public class ResultTests
     {
-        static float Length => GameObject.Find("PathP1").GetComponent<UnityStandardAssets.Utility.WaypointCircuit>().Length;
-
-        // Puts the player past the last lap of any track with the given number of AI cars ahead of it.
-        static void Finish(Play play, int carsAhead, int raceCash)
-        {
-            PlayerCar.cash = raceCash;
-            PlayerCar.carTracker.progressDistance = Length * 9;
-            for (int i = 0; i < carsAhead; i++)
-                AiCars[i].GetComponent<CarInterAction>().carTracker.progressDistance = Length * 9 + 1;
-            play.Run("wait 0.02");
-        }
-
         [Fact]
         public void DrivingFiveLapsCompletesTheRaceAndUnlocksTheNextTrack()
         {
@@ -35,7 +23,7 @@ namespace Game.Tests
             foreach (var (ahead, score) in new[] { (0, 2300), (1, 1300), (2, 800) })
             {
                 var play = Started(1, ("cash", 100));
-                Finish(play, ahead, 300);
+                play.Finish(ahead, 300);
                 Assert.Equal("Race complete !", Text("TitleText"));
                 Assert.Equal(score.ToString(), Text("RaceScoreText"));
                 Assert.Equal("400", Text("CashText"));
@@ -43,7 +31,7 @@ namespace Game.Tests
                 Assert.True(Pressable("BNext"));
             }
             var last = Started(1, ("cash", 100));
-            Finish(last, 3, 300);
+            last.Finish(3, 300);
             Assert.Equal("Race failed !", Text("TitleText"));
             Assert.Equal("0", Text("RaceScoreText"));
             Assert.Equal("100", Text("CashText"));
@@ -56,7 +44,7 @@ namespace Game.Tests
         public void CashStopsAtTenThousand()
         {
             var play = Started(1, ("cash", 9900));
-            Finish(play, 0, 300);
+            play.Finish(0, 300);
             Assert.Equal(10000, PlayerPrefs.GetInt("cash"));
         }
 
@@ -81,8 +69,8 @@ namespace Game.Tests
         public void LapAndPositionFollowTheProgressAlongTheRoute()
         {
             var play = Started(1);
-            PlayerCar.carTracker.progressDistance = Length * 2.5f;
-            AiCars[0].GetComponent<CarInterAction>().carTracker.progressDistance = Length * 3;
+            PlayerCar.carTracker.progressDistance = RouteLength * 2.5f;
+            AiCars[0].GetComponent<CarInterAction>().carTracker.progressDistance = RouteLength * 3;
             play.Run("wait 0.02");
             Assert.Equal("Lap: 3 / 5", Text("LapText"));
             Assert.Equal("Pos: 2 / 4", Text("PosText"));
@@ -92,18 +80,18 @@ namespace Game.Tests
         public void ResultButtonsLeaveGoOnRestartOrSubmit()
         {
             var play = Started(1);
-            Finish(play, 0, 0);
+            play.Finish(0, 0);
             play.Run("click BSubmit");
             Assert.Equal(PlayerPrefs.GetInt("score").ToString(), Text("SubmitScoreText"));
             Assert.Contains("scene MainMenu", play.Run("click BRaceExit", "show"));
 
             play = Started(1);
-            Finish(play, 0, 0);
+            play.Finish(0, 0);
             play.Run("click BNext", "wait 0.1");
             Assert.Equal("TRACK 2", Text("SplashTrack"));
             Assert.Equal(2, PlayerPrefs.GetInt("currentTrack"));
             play.Run("wait 3.1");
-            Finish(play, 3, 0);
+            play.Finish(3, 0);
             play.Run("click BRestart", "wait 0.1");
             Assert.Equal("TRACK 2", Text("SplashTrack"));
         }

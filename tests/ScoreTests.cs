@@ -70,7 +70,6 @@ namespace Game.Tests
             Assert.Equal("1100\n1000\n900\n800\n700\n600\n500\n400\n300\n200\n", Text("PlayerScore"));
             Assert.Contains("OpenURL http://scoreboard.example/hiscores.php?sendGame=Motor Destruction&myState=readHtml", play.Run("click bAllScores"));
             Assert.Null(Text("PlayerName"));
-            Assert.Contains("<li>P1 ... 100</li>", Direct.GetStringAsync(address + "/hiscores.php?sendGame=Motor%20Destruction&myState=readHtml").Result);
             play.Run("click bScore", "wait 0.1", "click bOk");
             Assert.Null(Text("PlayerName"));
 

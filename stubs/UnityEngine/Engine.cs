@@ -43,9 +43,9 @@ namespace UnityEngine
             if (method == null)
                 return;
             ParameterInfo[] parameters = method.GetParameters();
-            // An animation event hands a method its int, or an empty string, where it takes no event.
-            if (argument is AnimationEvent animationEvent && parameters.Length == 1 && parameters[0].ParameterType != typeof(AnimationEvent))
-                argument = parameters[0].ParameterType == typeof(int) ? animationEvent.intParameter : (object)"";
+            // An animation event hands a method that takes a string (GameAPI.PlaySound) an empty one.
+            if (argument is AnimationEvent && parameters.Length == 1 && parameters[0].ParameterType == typeof(string))
+                argument = "";
             try
             {
                 method.Invoke(target, parameters.Length == 0 ? null : new[] { argument });

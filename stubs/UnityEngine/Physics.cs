@@ -28,13 +28,7 @@ namespace UnityEngine
                 velocity += away.normalized * (explosionForce * falloff * Engine.FrameTime / mass);
         }
 
-        public Vector3 ClosestPointOnBounds(Vector3 point)
-        {
-            GetComponent<Collider>().Bounds(out Vector3 min, out Vector3 max);
-            for (int i = 0; i < 3; i++)
-                point[i] = Mathf.Clamp(point[i], min[i], max[i]);
-            return point;
-        }
+        public Vector3 ClosestPointOnBounds(Vector3 point) => GetComponent<Collider>().ClosestPoint(point);
     }
 
     public class Collider : Component
@@ -47,8 +41,18 @@ namespace UnityEngine
 
         internal void Bounds(out Vector3 min, out Vector3 max)
         {
-            min = transform.position - HalfSize;
-            max = transform.position + HalfSize;
+            Vector3 half = HalfSize;
+            min = transform.position - half;
+            max = transform.position + half;
+        }
+
+        // The point of the bounds nearest to the given one.
+        internal Vector3 ClosestPoint(Vector3 point)
+        {
+            Bounds(out Vector3 min, out Vector3 max);
+            for (int i = 0; i < 3; i++)
+                point[i] = Mathf.Clamp(point[i], min[i], max[i]);
+            return point;
         }
     }
 
@@ -229,14 +233,7 @@ namespace UnityEngine
 
         public static Collider[] OverlapSphere(Vector3 position, float radius)
         {
-            return Engine.All<Collider>().FindAll(c =>
-            {
-                c.Bounds(out Vector3 min, out Vector3 max);
-                Vector3 nearest = position;
-                for (int i = 0; i < 3; i++)
-                    nearest[i] = Mathf.Clamp(position[i], min[i], max[i]);
-                return Vector3.Distance(nearest, position) <= radius;
-            }).ToArray();
+            return Engine.All<Collider>().FindAll(c => Vector3.Distance(c.ClosestPoint(position), position) <= radius).ToArray();
         }
     }
 }

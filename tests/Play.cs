@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityStandardAssets.Utility;
 using Xunit;
 
 // The engine's state is shared, so the tests run one at a time.
@@ -68,14 +67,18 @@ namespace Game.Tests
 
         public static CarInterAction PlayerCar => Car("Player").GetComponent<CarInterAction>();
 
-        // Drives the player's car along its route as a player at the keys would: steers toward the
-        // route ahead, and brakes into sharp turns.
+        // Drives the player's car round track 1 as a player at the keys would: steers toward the next
+        // corner of the route, turning toward the one after some 15 m before it, and brakes into sharp turns.
         public void Drive(float seconds)
         {
+            Transform[] corners = GameObject.Find("PathP1").transform.Cast<Transform>().ToArray();
+            int next = 1;
             for (float t = 0; t < seconds; t += 0.1f)
             {
-                Transform car = Car("Player").transform, ahead = car.GetComponent<WaypointProgressTracker>().target;
-                Vector3 local = Quaternion.Inverse(car.rotation) * (ahead.position - car.position);
+                Transform car = Car("Player").transform;
+                if (Vector3.Distance(car.position, corners[next].position) < 15)
+                    next = (next + 1) % corners.Length;
+                Vector3 local = Quaternion.Inverse(car.rotation) * (corners[next].position - car.position);
                 float angle = Mathf.Atan2(local.x, local.z) * Mathf.Rad2Deg;
                 bool brake = Mathf.Abs(angle) > 20 && PlayerCar.carController.CurrentSpeed > 50;
                 Run("axis Horizontal " + Mathf.Clamp(angle / 30, -1, 1).ToString(CultureInfo.InvariantCulture), "axis Vertical " + (brake ? -1 : 1), "wait 0.1");

@@ -31,10 +31,19 @@ namespace UnityStandardAssets.Utility
 
         public float Length => RouteLength(Waypoints());
 
-        // The point at a distance along the route, which goes round and round.
+        // The route turns smoothly through its corners: its direction at a point runs from the route
+        // this far behind to this far ahead.
+        const float Rounding = 10;
+
+        // The point at a distance along the route, which goes round and round, and its direction there.
         public RoutePoint GetRoutePoint(float distance)
         {
             Vector3[] points = Waypoints();
+            return new RoutePoint { position = Position(points, distance), direction = (Position(points, distance + Rounding) - Position(points, distance - Rounding)).normalized };
+        }
+
+        static Vector3 Position(Vector3[] points, float distance)
+        {
             float length = RouteLength(points);
             distance = (distance % length + length) % length;
             for (int i = 0; ; i++)
@@ -42,7 +51,7 @@ namespace UnityStandardAssets.Utility
                 Vector3 from = points[i], to = points[(i + 1) % points.Length];
                 float leg = Vector3.Distance(from, to);
                 if (distance <= leg || i == points.Length - 1)
-                    return new RoutePoint { position = from + (to - from) * (distance / leg), direction = (to - from).normalized };
+                    return from + (to - from) * (distance / leg);
                 distance -= leg;
             }
         }

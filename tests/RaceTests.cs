@@ -76,8 +76,10 @@ namespace Game.Tests
             var play = Started(1);
             GameObject player = Car("Player");
             var brakeLight = player.transform.Find("BrakeLight").GetComponent<Light>();
+            Vector3 start = player.transform.position;
             play.Run("axis Vertical 1", "wait 3");
-            Assert.True(player.transform.position.z > -10);
+            float free = player.transform.position.z - start.z;
+            Assert.True(free > 20);
             Assert.False(brakeLight.enabled);
             float speed = PlayerCar.carController.CurrentSpeed;
             Assert.Equal((int)speed + " km/h", Text("SpeedText"));
@@ -100,6 +102,14 @@ namespace Game.Tests
             Vector3 marker = GameObject.Find("PlayerMarker(Clone)").transform.localPosition;
             Assert.Equal(player.transform.position.x / 3.5f + 64, marker.x, 2);
             Assert.Equal(player.transform.position.z / 3.5f + 64, marker.y, 2);
+
+            // At full throttle into a barrel, the car pushes it ahead.
+            Transform barrel = GameObject.Find("FlameBarrel").transform;
+            float from = barrel.position.z;
+            player.transform.position = barrel.position + new Vector3(0, 0.25f, -3);
+            player.transform.rotation = Quaternion.identity;
+            play.Run("axis Jump 0", "axis Vertical 1", "wait 3");
+            Assert.True(barrel.position.z - from > free / 2);
         }
 
         [Fact]

@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine: plain physics. Each step gravity, drag and velocity move the
 // rigidbodies; overlapping solid colliders are pushed apart (so a body rests on what is under it);
 // colliders that start to touch get OnCollisionEnter, and the two bodies then share one velocity;
-// overlapping triggers get OnTriggerStay. Colliders are boxes along the world axes. No spin, no bounce.
+// while they touch, they share their motion along the contact by mass; overlapping triggers get
+// OnTriggerStay. Colliders are boxes along the world axes. No spin, no bounce.
 using System;
 using System.Collections.Generic;
 
@@ -164,8 +165,9 @@ namespace UnityEngine
                 bodyA.velocity = bodyB.velocity = (bodyA.velocity * bodyA.mass + bodyB.velocity * bodyB.mass) / (bodyA.mass + bodyB.mass);
         }
 
-        // Pushes the bodies apart along the axis of least overlap and stops their motion into each other;
-        // a body climbs a low step of something static.
+        // Pushes the bodies apart along the axis of least overlap; two bodies share their motion into each
+        // other by mass, and a body stops its motion into something static; a body climbs a low step of
+        // something static.
         static void Separate(Collider a, Collider b, Rigidbody bodyA, Rigidbody bodyB, Vector3 overlap)
         {
             int axis = 0;
@@ -181,16 +183,20 @@ namespace UnityEngine
             float shareA = !bodyB ? 1 : !bodyA ? 0 : 0.5f;
             Push(bodyA, normal, overlap[axis] * shareA);
             Push(bodyB, -normal, overlap[axis] * (1 - shareA));
+            float weightA = bodyA ? 1 / bodyA.mass : 0, weightB = bodyB ? 1 / bodyB.mass : 0;
+            float into = Vector3.Dot((bodyA ? bodyA.velocity : Vector3.zero) - (bodyB ? bodyB.velocity : Vector3.zero), normal);
+            if (into >= 0)
+                return;
+            if (bodyA)
+                bodyA.velocity -= normal * (into * weightA / (weightA + weightB));
+            if (bodyB)
+                bodyB.velocity += normal * (into * weightB / (weightA + weightB));
         }
 
         static void Push(Rigidbody body, Vector3 normal, float distance)
         {
-            if (!body)
-                return;
-            body.transform.position += normal * distance;
-            float into = Vector3.Dot(body.velocity, normal);
-            if (into < 0)
-                body.velocity -= normal * into;
+            if (body)
+                body.transform.position += normal * distance;
         }
 
         // The nearest hit among the colliders that don't hold the ray's origin.

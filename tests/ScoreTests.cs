@@ -17,7 +17,7 @@ namespace Game.Tests
     /// </summary>
     public sealed class ScoreTests : IDisposable
     {
-        const string Game = "Motor Destruction";
+        static readonly string Game = new MainMenuControl().gameName;
         // The test's own requests go straight to the server.
         static readonly HttpClient Direct = new HttpClient(new HttpClientHandler { UseProxy = false });
         readonly Process server;
@@ -68,7 +68,7 @@ namespace Game.Tests
             play.Run("click bScore", "wait 0.1");
             Assert.Equal("P11\nP10\nP9\nP8\nP7\nP6\nP5\nP4\nP3\nP2\n", Text("PlayerName"));
             Assert.Equal("1100\n1000\n900\n800\n700\n600\n500\n400\n300\n200\n", Text("PlayerScore"));
-            Assert.Contains("OpenURL http://scoreboard.example/hiscores.php?sendGame=Motor Destruction&myState=readHtml", play.Run("click bAllScores"));
+            Assert.Contains("OpenURL http://scoreboard.example/hiscores.php?sendGame=" + Game + "&myState=readHtml", play.Run("click bAllScores"));
             Assert.Null(Text("PlayerName"));
             play.Run("click bScore", "wait 0.1", "click bOk");
             Assert.Null(Text("PlayerName"));

@@ -243,7 +243,7 @@ public class CarInterAction : MonoBehaviour {
                     collision.gameObject.GetComponent<CarInterAction>().ApplyDamage(damageValue * 5);
 
                     // Display score only if it player and ACTION
-                    if (!endRace && collision.gameObject.tag == "AI")
+                    if (!endRace && gameObject.tag == "Player" && collision.gameObject.tag == "AI")
                     {
                         // Show scores
                         if (damageValue > 0 && damageValue < 1)

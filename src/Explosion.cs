@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections.Generic;
 
 public class Explosion : MonoBehaviour {
 
@@ -31,13 +32,15 @@ public class Explosion : MonoBehaviour {
 		// Create exlosion property
 		Vector3 explosionPos = transform.position;
 		Collider[] colliders = Physics.OverlapSphere(explosionPos, explosionRadius);
+		// A car with several colliders is pushed and damaged once.
+		HashSet<Transform> hitCars = new HashSet<Transform>();
 		foreach (Collider hit in colliders)
 		{
 			if (!hit)
 				continue;
 			
 			// Only cars
-			if(hit.transform.root.tag == "Player" || hit.transform.root.tag == "AI")
+			if((hit.transform.root.tag == "Player" || hit.transform.root.tag == "AI") && hitCars.Add(hit.transform.root))
 			{
 				// Apply power
 				hit.transform.root.GetComponent<Rigidbody>().AddExplosionForce(explosionPower * 10000, explosionPos, explosionRadius, 3.0f);

@@ -10,10 +10,10 @@ namespace Game.Tests
     public class RaceTests
     {
         // The player's car and an AI car, in the clear left of track 1's start, the AI car standing
-        // a metre ahead; the player's car runs into it at the given speed.
-        static GameObject Ram(Play play, float speed)
+        // a metre ahead; the player's car, or the given rammer, runs into it at the given speed.
+        static GameObject Ram(Play play, float speed, GameObject rammer = null)
         {
-            GameObject player = Car("Player"), ai = AiCars[0];
+            GameObject player = rammer ?? Car("Player"), ai = AiCars[0];
             ai.GetComponent<CarAIControl>().enabled = false;
             player.transform.position = new Vector3(93, 5, -30);
             ai.transform.position = new Vector3(93, 5, -25);
@@ -170,6 +170,13 @@ namespace Game.Tests
             again.Run("wait 0.3");
             Assert.Equal(93, PlayerCar.life);
             Assert.Equal(0, PlayerCar.cash);
+
+            // An AI car ramming another AI car scores nothing.
+            var aiOnAi = Started(1);
+            var aiRammer = AiCars[1].GetComponent<CarInterAction>();
+            Assert.True(Ram(aiOnAi, 15, aiRammer.gameObject).GetComponent<CarInterAction>().life < 100);
+            Assert.Equal(0, aiRammer.cash);
+            Assert.Null(GameObject.Find("Score100(Clone)"));
         }
 
         [Fact]
@@ -238,14 +245,17 @@ namespace Game.Tests
             Transform dynamic = GameObject.Find("DynamicP1(Clone)").transform;
             Vector3 ship = dynamic.Find("Ship").position, sign = dynamic.Find("Sign").position;
 
-            // The barrel blows up when hit, hurting and pushing the car.
+            // The barrel blows up when hit, hurting and pushing the car once, though it has two colliders.
+            var wheel = new GameObject("Wheel");
+            wheel.transform.SetParent(player.transform, false);
+            wheel.AddComponent<SphereCollider>();
             Transform barrel = dynamic.Find("Barrel");
             player.transform.position = barrel.position + new Vector3(0, 0.25f, -3);
             player.GetComponent<Rigidbody>().velocity = new Vector3(0, 0, 20);
             play.Run("wait 0.1");
             Assert.Null(dynamic.Find("Barrel"));
             Assert.NotNull(GameObject.Find("Explosion(Clone)"));
-            Assert.True(PlayerCar.life < 50);
+            Assert.InRange(PlayerCar.life, 1, 49);
             Assert.True(player.GetComponent<Rigidbody>().velocity.y > 1);
 
             // The flame burns once hit, for its time.

@@ -212,6 +212,7 @@ public class SceneControl : MonoBehaviour
 			gameState=false;
 			playerCar.GetComponent<CarInterAction>().SetEndRace();
 			addWinInfo( playerCarAction.cash, playerCarAction.cash*aiCars.Length, true);
+			return;
 		}
 
 		if (!huntMode) {
@@ -238,6 +239,7 @@ public class SceneControl : MonoBehaviour
 					addWinInfo( 0, 0, false);
 					break;
 				}
+				return;
 			}
 		}else{
 			currentPos=1;
@@ -323,14 +325,17 @@ public class SceneControl : MonoBehaviour
 	
 	private void RestartGame(){
 		print ("Restart Game");
+		if (Time.timeScale == 0) PauseGame();
 		Application.LoadLevel(levelName);
 	}
 	
 	private void ExitGame(){
+		if (Time.timeScale == 0) PauseGame();
 		Application.LoadLevel("MainMenu");
 	}
 
 	private void NextGame(){
+		if (Time.timeScale == 0) PauseGame();
 		if (currentLocation<5) {
 			PlayerPrefs.SetInt("currentTrack",currentLocation+1);
 		}else{

@@ -130,6 +130,11 @@ namespace Game.Tests
             play.Run("click BFullScreen", "key f", "key F");
             Assert.True(Screen.fullScreen);
             Assert.Contains("OpenURL http://www.homesite.example", play.Run("click BMoreGames"));
+
+            // Leaving a paused race unpauses the game and its sound.
+            play.Run("click BPause", "click BExit");
+            Assert.Equal(1, Time.timeScale);
+            Assert.False(AudioListener.pause);
         }
     }
 }

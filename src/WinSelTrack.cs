@@ -31,8 +31,9 @@ public class WinSelTrack : MonoBehaviour
 
 	void bNextCl ()
 	{
-		// Passes on the unlocked-track value from "track", not the last chosen "currentTrack".
-		int currentTrack = PlayerPrefs.GetInt ("track");
+		// Passes on the unlocked-track value from "track", not the last chosen "currentTrack",
+		// clamped to 1..5 as the thumbnails are.
+		int currentTrack = Mathf.Clamp (PlayerPrefs.GetInt ("track"), 1, 5);
 		SetCurentTrack (currentTrack);
 
 		gameObject.GetComponent<MainMenuControl> ().SelCar ();

@@ -96,6 +96,8 @@ namespace Game.Tests
             var play = new Play(("track", 9)).ToMenu();
             play.Run("click bPlay");
             Assert.True(Pressable("bPl5"));
+            play.Run("click bNext");
+            Assert.Equal(5, PlayerPrefs.GetInt("currentTrack"));
             play.Restart();
             PlayerPrefs.SetInt("track", -2);
             play.ToMenu().Run("click bPlay");

@@ -107,6 +107,7 @@ namespace UnityEngine
         public static float Min(float a, float b) => Math.Min(a, b);
         public static float Max(float a, float b) => Math.Max(a, b);
         public static float Clamp(float f, float min, float max) => Math.Clamp(f, min, max);
+        public static int Clamp(int i, int min, int max) => Math.Clamp(i, min, max);
         public static float Clamp01(float f) => Clamp(f, 0, 1);
         public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
     }

@@ -323,19 +323,21 @@ public class SceneControl : MonoBehaviour
 		}
 	}
 	
+	// Leaving the race while paused unpauses time and sound for the next scene.
+	void OnDestroy(){
+		if (Time.timeScale == 0) PauseGame();
+	}
+	
 	private void RestartGame(){
 		print ("Restart Game");
-		if (Time.timeScale == 0) PauseGame();
 		Application.LoadLevel(levelName);
 	}
 	
 	private void ExitGame(){
-		if (Time.timeScale == 0) PauseGame();
 		Application.LoadLevel("MainMenu");
 	}
 
 	private void NextGame(){
-		if (Time.timeScale == 0) PauseGame();
 		if (currentLocation<5) {
 			PlayerPrefs.SetInt("currentTrack",currentLocation+1);
 		}else{

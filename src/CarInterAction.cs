@@ -319,19 +319,17 @@ public class CarInterAction : MonoBehaviour {
         float angle = 30.0f;
 		float dist = 2.3f;
 		float dist2 = 1.0f;
-        float distDown = 3.0f;
+        float wallSensLength = 3.0f;
 		float distCenter = 0.5f;
 		float sensLength = 5.0f;
-		float frontDist = 1.5f; // Dedide for reverse time
+		float reverseDuration = 1.5f; // Dedide for reverse time
 		float reversTime = 2.0f; // Dedide for reverse time
 		float minerror = 1.0f; // dedide for minimal distanse
         float powerFactor = 1.0f; // added power for car
 
         // Counts non-terrain sensor hits. Any hit takes steering away from CarAIControl for this
         // frame.
-        int dec = 0; // flag for contact counter
-        // Default counter
-        dec = 0;
+        int sensorHits = 0;
         // For rotation on the midle
         float rotation = 0;
 
@@ -359,7 +357,7 @@ public class CarInterAction : MonoBehaviour {
         {
             if(hit.transform.tag != "Terrain")
             {
-                dec++;
+                sensorHits++;
                 // Force break
                 carController.Move(0, -powerFactor, -powerFactor, -powerFactor);
                 Debug.DrawLine(sensDef, hit.point, Color.red);
@@ -375,7 +373,7 @@ public class CarInterAction : MonoBehaviour {
 		{
 			if(hit.transform.tag != "Terrain")
 			{
-				dec++;
+				sensorHits++;
 				rotation --;
 				Debug.DrawLine(sensDef, hit.point, Color.white);
 			}
@@ -386,7 +384,7 @@ public class CarInterAction : MonoBehaviour {
 			if(Physics.Raycast(sensDef, dirLeft, out hit, sensLength) && hit.transform.tag != "Terrain")
 			{
 				rotation = rotation - 0.5f;
-				dec++;
+				sensorHits++;
 				Debug.DrawLine(sensDef, hit.point, Color.white);
 			}
 		}
@@ -403,7 +401,7 @@ public class CarInterAction : MonoBehaviour {
 		{
 			if(hit.transform.tag != "Terrain")
 			{
-				dec++;
+				sensorHits++;
 				rotation ++;
 				Debug.DrawLine(sensDef, hit.point, Color.white);
 			}
@@ -413,7 +411,7 @@ public class CarInterAction : MonoBehaviour {
 		{
 			if(Physics.Raycast(sensDef, dirRight, out hit, sensLength) && hit.transform.tag != "Terrain")
 			{
-				dec++;
+				sensorHits++;
 				rotation += 0.5f;
 				Debug.DrawLine(sensDef, hit.point, Color.white);
 			}
@@ -424,15 +422,15 @@ public class CarInterAction : MonoBehaviour {
 		sensDef += transform.up * distCenter; // Correct heigth
 
 		// Side rays from the car centre push rotation by 0.5 away from each wall hit.
-		if (Physics.Raycast(sensDef, transform.right, out hit, distDown) && hit.transform.tag != "Terrain")
+		if (Physics.Raycast(sensDef, transform.right, out hit, wallSensLength) && hit.transform.tag != "Terrain")
 		{
-			dec++;
+			sensorHits++;
 			rotation = rotation - 0.5f;
 			Debug.DrawLine(sensDef, hit.point, Color.white);
 		}
-		if (Physics.Raycast(sensDef, -transform.right, out hit, distDown) && hit.transform.tag != "Terrain")
+		if (Physics.Raycast(sensDef, -transform.right, out hit, wallSensLength) && hit.transform.tag != "Terrain")
 		{
-			dec++;
+			sensorHits++;
 			rotation = rotation + 0.5f;
 			Debug.DrawLine(sensDef, hit.point, Color.white);
 		}
@@ -473,11 +471,11 @@ public class CarInterAction : MonoBehaviour {
         // Reverse car
         if (reversing)
 		{
-			// While reversing, steering is mirrored. Reversing ends after frontDist (1.5 s) of
+			// While reversing, steering is mirrored. Reversing ends after reverseDuration (1.5 s) of
 			// frames.
 			rotation *= -1;
 			reversCounter += Time.deltaTime; // Delta time
-			if(reversCounter >= frontDist)
+			if(reversCounter >= reverseDuration)
 			{
 				reversCounter = 0; // Reset time
 				reversing = false; // Deactivate flag
@@ -485,7 +483,7 @@ public class CarInterAction : MonoBehaviour {
 		}
 
 		// Apply commands to CarControl
-		if(dec != 0)
+		if(sensorHits != 0)
 		{
 			// CarAIControl hands over while this frame's sensor commands drive the car.
 			aiMove.handControl = true;

@@ -224,16 +224,16 @@ public class SceneControl : MonoBehaviour
 				playerCar.GetComponent<CarInterAction>().SetEndRace();
 				switch (currentPos) {
 				case 1:
-					int secondCashPoss=2000;
-					addWinInfo( playerCarAction.cash, playerCarAction.cash*(aiCars.Length-carsCount+1)+secondCashPoss, true);
+					int firstPlaceCash=2000;
+					addWinInfo( playerCarAction.cash, playerCarAction.cash*(aiCars.Length-carsCount+1)+firstPlaceCash, true);
 					break;
 				case 2:
-					int thrideCashPoss=1000;
-					addWinInfo( playerCarAction.cash, playerCarAction.cash*(aiCars.Length-carsCount+1)+thrideCashPoss, true);
+					int secondPlaceCash=1000;
+					addWinInfo( playerCarAction.cash, playerCarAction.cash*(aiCars.Length-carsCount+1)+secondPlaceCash, true);
 					break;
 				case 3:
-					int anotherCashPoss=500;
-					addWinInfo( playerCarAction.cash, playerCarAction.cash*(aiCars.Length-carsCount+1)+anotherCashPoss, true);
+					int thirdPlaceCash=500;
+					addWinInfo( playerCarAction.cash, playerCarAction.cash*(aiCars.Length-carsCount+1)+thirdPlaceCash, true);
 					break;
 				default:
 					addWinInfo( 0, 0, false);
@@ -286,15 +286,15 @@ public class SceneControl : MonoBehaviour
 
 		//miniMapController
 		float mMapScale=3.5f;
-		float mMapStartPosX=64f;
+		float mMapStartPos=64f;
 
 		for (int i=0;i<aiCars.Length;i++) {
-			float aiPozitionX=aiCars[i].transform.position.x/mMapScale+mMapStartPosX;
-			float aiPozitionZ=aiCars[i].transform.position.z/mMapScale+mMapStartPosX;
+			float aiPozitionX=aiCars[i].transform.position.x/mMapScale+mMapStartPos;
+			float aiPozitionZ=aiCars[i].transform.position.z/mMapScale+mMapStartPos;
 			markerArray[i].transform.localPosition = new Vector2(aiPozitionX,aiPozitionZ);
 		}
 		
-		playerMarker.transform.localPosition = new Vector2(playerCar.transform.position.x/mMapScale+mMapStartPosX,playerCar.transform.position.z/mMapScale+mMapStartPosX);
+		playerMarker.transform.localPosition = new Vector2(playerCar.transform.position.x/mMapScale+mMapStartPos,playerCar.transform.position.z/mMapScale+mMapStartPos);
 	}
 	
 	public void StartRace(){

@@ -8,9 +8,9 @@ public class SeaCollider : MonoBehaviour
 	{
 
 		Transform potCar = other.transform.root;
-		string potName = potCar.tag;
+		string potTag = potCar.tag;
 
-		if ( potName=="Player" || potName=="AI" ) {
+		if ( potTag=="Player" || potTag=="AI" ) {
 			carInterAction = potCar.GetComponent<CarInterAction>();
 			if (!carInterAction.carToWater.isPlaying){
 				carInterAction.carToWater.Play();

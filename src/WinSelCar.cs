@@ -85,8 +85,8 @@ public class WinSelCar : MonoBehaviour
 				}
 			}
 		}
-		Text cash2 = win.transform.Find ("Desk").GetComponent<Text> ();
-		cash2.text = "Cash available: " + PlayerPrefs.GetInt ("cash").ToString () + "$";
+		Text desk = win.transform.Find ("Desk").GetComponent<Text> ();
+		desk.text = "Cash available: " + PlayerPrefs.GetInt ("cash").ToString () + "$";
 
 
 	}

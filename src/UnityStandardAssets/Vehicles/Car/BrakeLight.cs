@@ -6,11 +6,11 @@ namespace UnityStandardAssets.Vehicles.Car
     {
         public CarController car;  // car for which to show brake lights
 
-        private Light m_Lihgt; // The light component
+        private Light m_Light; // The light component
 
         void Start()
         {
-            m_Lihgt = GetComponent<Light>();
+            m_Light = GetComponent<Light>();
         }
 
         // Update is called once per frame
@@ -18,7 +18,7 @@ namespace UnityStandardAssets.Vehicles.Car
         {
             // The light is lit only while the car controller reports a positive brake input, and
             // this is re-read every frame.
-            m_Lihgt.enabled = car.BrakeInput > 0f;
+            m_Light.enabled = car.BrakeInput > 0f;
         }
     }
 }

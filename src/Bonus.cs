@@ -52,8 +52,7 @@ public class Bonus : MonoBehaviour {
         string tag = hitTransform.tag;
         if (tag == "Player" || tag == "AI")
         {
-            bool inAction = false;
-            inAction = hitTransform.GetComponent<CarInterAction>().state;
+            bool inAction = hitTransform.GetComponent<CarInterAction>().state;
             // Car is live ?
             if (inAction && !bonusAdded)
             {

@@ -508,13 +508,13 @@ public class CarInterAction : MonoBehaviour {
     void AddBonus()
     {
         // Random bonus
-        int index = (int)(Mathf.Round(Random.Range(1, bonus.Length + 1))) - 1;
+        int index = Random.Range(1, bonus.Length + 1) - 1;
         // Random.Range with ints excludes the max, so index runs from 0 to length - 1. The loop
         // makes index * 5 + 1 copies, so 1, 6, 11 or 16 for four slots.
         for (int i = 0; i <= index * 5; i++)
         {
-            GameObject obb = (GameObject)(Instantiate(bonus[index], new Vector3(transform.position.x, transform.position.y + 2.5f, transform.position.z), Quaternion.identity) as GameObject);
-            obb.GetComponent<Bonus>().Show();
+            GameObject newBonus = Instantiate(bonus[index], new Vector3(transform.position.x, transform.position.y + 2.5f, transform.position.z), Quaternion.identity) as GameObject;
+            newBonus.GetComponent<Bonus>().Show();
         }
     }
 

@@ -49,9 +49,9 @@ public class Explosion : MonoBehaviour {
 				float distance = Vector3.Distance(closestPoint, explosionPos);
 				// Damage falls off linearly with distance. At 2 inside a radius of 5, the car
 				// takes 0.6 of explosionDamage, which is 60.
-				double hitPoints = 1.0f - Mathf.Clamp01(distance / explosionRadius);
+				float hitPoints = 1.0f - Mathf.Clamp01(distance / explosionRadius);
 				hitPoints *= explosionDamage; 
-				hit.transform.root.GetComponent<CarInterAction>().ApplyDamage((float)hitPoints);
+				hit.transform.root.GetComponent<CarInterAction>().ApplyDamage(hitPoints);
 			}
 		}
 		Instantiate(explosion, explosionPos, Quaternion.identity);

@@ -83,12 +83,8 @@ public class GameAPI : MonoBehaviour
         // written.
         int mi_state = PlayerPrefs.GetInt("musicState");
 
-        bool state = false;
-
         // Any positive stored value means on; only 0 or a negative value means off.
-        if (mi_state > 0) { state = true; } else { state = false; }
-
-        return state;
+        return mi_state > 0;
     }
 
 

@@ -44,26 +44,18 @@ public class LocationSet : UnityEngine.Object {
 
 
   string GetMiniMap (int curPlace) {
-    string curMap;
     // Builds an asset name only, for example track 3 gives "MiniMap3"; nothing here checks that it
     // exists.
-    curMap = "MiniMap" + curPlace;
-    return curMap;
+    return "MiniMap" + curPlace;
   }
 
   string GetDynamicSet (int curPlace) {
-    string curMap;
-       
-    curMap = "DynamicP" + curPlace;
-    
-    return curMap;
+    return "DynamicP" + curPlace;
   }
 
 
   WaypointCircuit GetPath (int curPlace) {
-    WaypointCircuit curPath;
-    curPath = GameObject.Find ("PathP" + curPlace).GetComponent<WaypointCircuit> ();
-    return curPath;
+    return GameObject.Find ("PathP" + curPlace).GetComponent<WaypointCircuit> ();
   }
 
   string GetMusicSet (int curPlace) {

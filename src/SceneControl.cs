@@ -84,7 +84,7 @@ public class SceneControl : MonoBehaviour
 	private void Start()
 	{
 		AudioSource aSource = gameObject.AddComponent<AudioSource>();
-			aSource.clip = (AudioClip)Resources.Load("Music/Sea") as AudioClip ;
+			aSource.clip = Resources.Load("Music/Sea") as AudioClip ;
 			aSource.loop = true;
 		    aSource.Play();
 
